@@ -105,10 +105,15 @@ public partial class ModalContainer : ComponentBase, IModalContainer
             await task;
         };
 
-        bool result = await _taskModal.AwaitResult();
-        
-        _taskLoadingWorking = false;
-        return result;
+        try
+        {
+            return await _taskModal.AwaitResult();
+        }
+        finally
+        {
+            // Cleared however the wait ends, a faulted task included, so the next call works.
+            _taskLoadingWorking = false;
+        }
     }
     
     public async Task<bool> BooleanResul(string title, string message, string trueBtnText = "Oui", string falseBtnText = "Non")

@@ -97,6 +97,7 @@ public class ModalServiceTests : BunitContext
 
         var failure = await Assert.ThrowsAsync<InvalidOperationException>(() => Call(m => m.TaskLoading(Task.FromException(new InvalidOperationException("tache en echec")))));
         Assert.Equal("tache en echec", failure.Message);
+        Assert.True(await Call(m => m.TaskLoading(Task.CompletedTask)));
     }
 
     [Fact]
