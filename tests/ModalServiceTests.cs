@@ -41,6 +41,38 @@ public class ModalServiceTests : BunitContext
         Assert.Same(_container.Instance, _modals.Container);
     }
 
+    private void ClickButton(string text) => _container.FindAll("button").Single(b => b.TextContent.Trim() == text).Click();
+
+    [Fact]
+    public async Task ShowInfo_returns_once_OK_is_clicked()
+    {
+        var shown = Call(m => m.ShowInfo("Titre info", "Message info"));
+
+        WaitForMarkup("Titre info");
+        Assert.Contains("Message info", _container.Markup);
+        await Task.Delay(100);
+        Assert.False(shown.IsCompleted);
+
+        _container.Find("button").Click();
+        await shown.WaitAsync(TimeSpan.FromSeconds(5));
+        _container.WaitForAssertion(() => Assert.DoesNotContain("Titre info", _container.Markup));
+    }
+
+    [Fact]
+    public async Task BooleanResul_answers_by_the_button_clicked()
+    {
+        var first = Call(m => m.BooleanResul("Question", "Continuer ?", "Oui !", "Non !"));
+        WaitForMarkup("Continuer ?");
+        await Assert.ThrowsAsync<DuplicateWaitObjectException>(() => Call(m => m.BooleanResul("Encore", "Deux fois ?")));
+        ClickButton("Oui !");
+        Assert.True(await first.WaitAsync(TimeSpan.FromSeconds(5)));
+
+        var second = Call(m => m.BooleanResul("Question", "Arreter ?"));
+        WaitForMarkup("Arreter ?");
+        ClickButton("Non");
+        Assert.False(await second.WaitAsync(TimeSpan.FromSeconds(5)));
+    }
+
     [Fact]
     public async Task ShowError_shows_message_and_inner_exception_until_Fermer()
     {
