@@ -29,6 +29,8 @@ public class ModalServiceTests : BunitContext
 
     private void WaitForMarkup(string text) => _container.WaitForAssertion(() => Assert.Contains(text, _container.Markup));
 
+    private void ClickButton(string text) => _container.FindAll("button").Single(b => b.TextContent.Trim() == text).Click();
+
     private static Exception Thrown(Exception exception)
     {
         try { throw exception; }
@@ -40,8 +42,6 @@ public class ModalServiceTests : BunitContext
     {
         Assert.Same(_container.Instance, _modals.Container);
     }
-
-    private void ClickButton(string text) => _container.FindAll("button").Single(b => b.TextContent.Trim() == text).Click();
 
     [Fact]
     public async Task ShowInfo_returns_once_OK_is_clicked()
