@@ -128,10 +128,15 @@ public partial class ModalContainer : ComponentBase, IModalContainer
         _booleanResultModal.TrueBtnText = trueBtnText;
         _booleanResultModal.FalseBtnText = falseBtnText;
 
-        bool result = await _booleanResultModal.AwaitResult();
-        
-        _booleanResultModalShown = false;
-        return result;
+        try
+        {
+            return await _booleanResultModal.AwaitResult();
+        }
+        finally
+        {
+            // Cleared even when the wait times out, so the next call works.
+            _booleanResultModalShown = false;
+        }
     }
     
     public async Task Clear()

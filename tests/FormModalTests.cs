@@ -1,5 +1,6 @@
 using Bunit;
 using com.evrivo.lib.modals.Extents;
+using com.evrivo.lib.modals.GenericModals;
 using Xunit;
 
 namespace com.evrivo.lib.modals.Tests;
@@ -31,5 +32,18 @@ public class FormModalTests : BunitContext
 
         host.WaitForAssertion(() => Assert.Contains("Contenu du formulaire", host.Markup));
         Assert.Equal(new[] { "Fermer" }, host.FindAll("button").Select(b => b.TextContent));
+    }
+
+    [Fact]
+    public void InfoModal_and_ErrorModal_take_their_classes_as_parameters()
+    {
+        var container = Render<ModalContainer>();
+        var info = Render<InfoModal>(p => p.Add(m => m.IsShown, true).Add(m => m.Class, ModalClasses.SmallModal).Add(m => m.HeaderClass, "entete-info"));
+        var error = Render<ErrorModal>(p => p.Add(m => m.Class, ModalClasses.LargeModal).Add(m => m.FooterClass, "pied-erreur"));
+        _ = error.InvokeAsync(() => error.Instance.ShowException(new Exception("Erreur")));
+        error.Render(p => p.Add(m => m.IsShown, true));
+
+        container.WaitForAssertion(() => Assert.Single(container.FindAll(".modal-evrivo.small-modal .entete-info")));
+        container.WaitForAssertion(() => Assert.Single(container.FindAll(".modal-evrivo.large-modal .pied-erreur")));
     }
 }

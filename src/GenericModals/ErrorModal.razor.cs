@@ -40,27 +40,10 @@ namespace com.evrivo.lib.modals.GenericModals
         [Parameter] public bool CloseOnClickOutside { get; set; }
 
 
-        [Parameter]
-        public string Class { 
-            get=> _layoutPopUp.Class; 
-            set => _layoutPopUp.Class = value;
-        }
-
-        [Parameter]
-        public string HeaderClass { 
-            get=> _layoutPopUp.HeaderClass; 
-            set => _layoutPopUp.HeaderClass = value;
-        }
-        [Parameter]
-        public string BodyClass { 
-            get=> _layoutPopUp.BodyClass; 
-            set => _layoutPopUp.BodyClass = value;
-        }
-        [Parameter]
-        public string FooterClass { 
-            get=> _layoutPopUp.FooterClass; 
-            set => _layoutPopUp.FooterClass = value;
-        }
+        [Parameter] public string Class { get; set; } = ModalClasses.MediumModal;
+        [Parameter] public string HeaderClass { get; set; } = "header-modal";
+        [Parameter] public string BodyClass { get; set; } = "body-modal";
+        [Parameter] public string FooterClass { get; set; } = "footer-modal";
 
         private LayoutModal _layoutPopUp { get; set; }
 

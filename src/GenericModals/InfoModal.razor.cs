@@ -41,53 +41,13 @@ public partial class InfoModal:
     public bool CloseOnClickOutside { get; set; } = false;
 
     [Parameter]
-    public string Class
-    {
-        get
-        {
-            return _layoutPopUp.Class;
-        }
-        set
-        {
-            _layoutPopUp.Class = value;
-        }
-    }
+    public string Class { get; set; } = ModalClasses.MediumModal;
     [Parameter]
-    public string HeaderClass
-    {
-        get
-        {
-            return _layoutPopUp.HeaderClass;
-        }
-        set
-        {
-            _layoutPopUp.HeaderClass = value;
-        }
-    }
+    public string HeaderClass { get; set; } = "header-modal";
     [Parameter]
-    public string BodyClass
-    {
-        get
-        {
-            return _layoutPopUp.BodyClass;
-        }
-        set
-        {
-            _layoutPopUp.BodyClass = value;
-        }
-    }
+    public string BodyClass { get; set; } = "body-modal";
     [Parameter]
-    public string FooterClass
-    {
-        get
-        {
-            return _layoutPopUp.FooterClass;
-        }
-        set
-        {
-            _layoutPopUp.FooterClass = value;
-        }
-    }
+    public string FooterClass { get; set; } = "footer-modal";
 
     private LayoutModal _layoutPopUp { get; set; }
     private void _onclickOk()
