@@ -88,7 +88,7 @@ namespace com.evrivo.lib.modals.GenericModals
 
         public bool Result { get; internal set; }
 
-        public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = 36000000000)
+        public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = TimeSpan.TicksPerHour)
         {
             if(BoundIsShown == false && forceShow)
             {

@@ -87,7 +87,7 @@ namespace com.evrivo.lib.modals.GenericModals
 
         private CancellationTokenSource _resultCancelation = new CancellationTokenSource();
 
-        public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = 36000000000)
+        public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = TimeSpan.TicksPerHour)
         {
             if(!BoundIsShown && forceShow)
             {

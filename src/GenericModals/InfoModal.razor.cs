@@ -92,10 +92,10 @@ public partial class InfoModal:
     public bool Result { get; internal set; } = default;
 
     /// <summary>
-    /// Timeout is in ticks of 100 ns: 36_000_000_000 ticks is 3,600 seconds, one hour. Closing
+    /// Timeout is in ticks of 100 ns; the default is one hour. Closing
     /// without confirming yields false.
     /// </summary>
-    public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = 36_000_000_000)
+    public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = TimeSpan.TicksPerHour)
     {
         if (!BoundIsShown && forceShow)
         {

@@ -45,7 +45,7 @@ namespace com.evrivo.lib.modals.GenericModals
         public delegate Task WorkLoadMethod(CancellationToken cancellationToken);
         public WorkLoadMethod WorkLoad { get; set; } = null;
 
-        public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = 36000000000)
+        public async Task<bool> AwaitResult(bool forceShow = true, long Timeout = TimeSpan.TicksPerHour)
         {
             if(WorkLoad == null) throw new ArgumentNullException(nameof(WorkLoad));
 

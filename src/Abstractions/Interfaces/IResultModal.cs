@@ -7,6 +7,6 @@ public interface IResultModal<T>
 {
     T Result { get; }
     bool ResultAvailable { get; }
-    Task<T> AwaitResult(bool forceShow = true, long Timeout = 36_000_000_000);
+    Task<T> AwaitResult(bool forceShow = true, long Timeout = TimeSpan.TicksPerHour);
     Task ResetResult();
 }
