@@ -1,7 +1,6 @@
 using com.evrivo.lib.modals.Abstractions.Interfaces;
 using com.evrivo.lib.modals.GenericModals;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 
@@ -203,24 +202,24 @@ public partial class ModalContainer : ComponentBase, IModalContainer
         __builder.OpenComponent<InfoModal>(14);
         // Two-way binding: when the modal closes itself, IsShownChanged writes the flag back so
         // the next render does not reopen it.
-        __builder.AddComponentParameter(15, "IsShown", RuntimeHelpers.TypeCheck<bool>((_showInfo)));
-        __builder.AddComponentParameter(16, "IsShownChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>((object) this, RuntimeHelpers.CreateInferredEventCallback((object) this, __value => _showInfo = __value, _showInfo))));
+        __builder.AddComponentParameter(15, "IsShown", _showInfo);
+        __builder.AddComponentParameter(16, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showInfo = __value));
         __builder.AddComponentReferenceCapture(17, __value => _tempInfoModal = (InfoModal)__value);
         __builder.CloseComponent();
         
         __builder.AddContent(18, @"
 ");
         __builder.OpenComponent<LoadingModal>(19);
-        __builder.AddComponentParameter(20, "IsShown", RuntimeHelpers.TypeCheck<bool>((_showLoading)));
-        __builder.AddComponentParameter(21, "IsShownChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>((object) this, RuntimeHelpers.CreateInferredEventCallback((object) this, __value => _showLoading = __value, _showLoading))));
+        __builder.AddComponentParameter(20, "IsShown", _showLoading);
+        __builder.AddComponentParameter(21, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showLoading = __value));
         __builder.AddComponentReferenceCapture(22, __value => _tempLoadingModal = (LoadingModal)__value);
         __builder.CloseComponent();
         
         __builder.AddContent(23, @"
 ");
         __builder.OpenComponent<ErrorModal>(24);
-        __builder.AddComponentParameter(25, "IsShown", RuntimeHelpers.TypeCheck<bool>((_showError)));
-        __builder.AddComponentParameter(26, "IsShownChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>((object) this, RuntimeHelpers.CreateInferredEventCallback((object) this, __value => _showError = __value, _showError))));
+        __builder.AddComponentParameter(25, "IsShown", _showError);
+        __builder.AddComponentParameter(26, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showError = __value));
         __builder.AddComponentReferenceCapture(27, __value => _tempErrorModal = (ErrorModal)__value);
         __builder.CloseComponent();
         
@@ -228,8 +227,8 @@ public partial class ModalContainer : ComponentBase, IModalContainer
 
 ");
         __builder.OpenComponent<TaskModal>(29);
-        __builder.AddComponentParameter(30, "IsShown", RuntimeHelpers.TypeCheck<bool>((_showTaskModal)));
-        __builder.AddComponentParameter(31, "IsShownChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>((object) this, RuntimeHelpers.CreateInferredEventCallback((object) this, __value => _showTaskModal = __value, _showTaskModal))));
+        __builder.AddComponentParameter(30, "IsShown", _showTaskModal);
+        __builder.AddComponentParameter(31, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showTaskModal = __value));
         __builder.AddComponentReferenceCapture(32, __value => _taskModal = (TaskModal)__value);
         __builder.CloseComponent();
         
@@ -237,8 +236,8 @@ public partial class ModalContainer : ComponentBase, IModalContainer
 
 ");
         __builder.OpenComponent<BooleanResultModal>(34);
-        __builder.AddComponentParameter(35, "IsShown", RuntimeHelpers.TypeCheck<bool>((_showBooleanResultModal)));
-        __builder.AddComponentParameter(36, "IsShownChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>((object) this, RuntimeHelpers.CreateInferredEventCallback((object) this, __value => _showBooleanResultModal = __value, _showBooleanResultModal))));
+        __builder.AddComponentParameter(35, "IsShown", _showBooleanResultModal);
+        __builder.AddComponentParameter(36, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showBooleanResultModal = __value));
         __builder.AddComponentReferenceCapture(37, __value => _booleanResultModal = (BooleanResultModal)__value);
         __builder.CloseComponent();
         
@@ -246,8 +245,8 @@ public partial class ModalContainer : ComponentBase, IModalContainer
 
 ");
         __builder.OpenComponent<FullScreenLoadingModal>(39);
-        __builder.AddComponentParameter(40, "IsShown", RuntimeHelpers.TypeCheck<bool>((_showFullScreenLoading)));
-        __builder.AddComponentParameter(41, "IsShownChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>((object) this, RuntimeHelpers.CreateInferredEventCallback((object) this, __value => _showFullScreenLoading = __value, _showFullScreenLoading))));
+        __builder.AddComponentParameter(40, "IsShown", _showFullScreenLoading);
+        __builder.AddComponentParameter(41, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showFullScreenLoading = __value));
         __builder.AddComponentReferenceCapture(42, __value => _tempFullScreenLoadingModal = (FullScreenLoadingModal)__value);
         __builder.CloseComponent();
     }

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 
 namespace com.evrivo.lib.modals.GenericModals;
@@ -26,10 +25,10 @@ public partial class FullScreenLoadingModal : ComponentBase
         // Replaces BaseModal's default size class. CloseOnClickOutside is not passed, so
         // BaseModal's default of true applies and a backdrop click hides the spinner.
         __builder.AddComponentParameter(1, "Class", "full-screen-loading-base");
-        __builder.AddComponentParameter(2, "IsShown", RuntimeHelpers.TypeCheck((this.BoundIsShown)));
+        __builder.AddComponentParameter(2, "IsShown", this.BoundIsShown);
         // Relays BaseModal's change through BoundIsShown to this component's own IsShownChanged,
         // so the owner's flag stays in step.
-        __builder.AddComponentParameter(3, "IsShownChanged", RuntimeHelpers.TypeCheck((EventCallback<bool>)EventCallback.Factory.Create((object?)this, RuntimeHelpers.CreateInferredEventCallback(this, __value => BoundIsShown = __value, BoundIsShown))));
+        __builder.AddComponentParameter(3, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => BoundIsShown = __value));
         __builder.AddAttribute(4, "ChildContent", (RenderFragment)((__builder2) => {
             __builder2.OpenElement(5, "div");
             __builder2.AddAttribute(6, "class", Class);

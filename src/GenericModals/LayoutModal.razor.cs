@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 
 namespace com.evrivo.lib.modals.GenericModals;
@@ -44,10 +43,10 @@ public partial class LayoutModal : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<BaseModal>(0);
-        __builder.AddComponentParameter(1, "CloseOnClickOutside", RuntimeHelpers.TypeCheck((CloseOnClickOutside)));
-        __builder.AddComponentParameter(2, "Class", RuntimeHelpers.TypeCheck((Class)));
-        __builder.AddComponentParameter(3, "IsShown", RuntimeHelpers.TypeCheck((this.BoundIsShown)));
-        __builder.AddComponentParameter(4, "IsShownChanged", RuntimeHelpers.TypeCheck((EventCallback<bool>)(EventCallback.Factory.Create((object?)this, RuntimeHelpers.CreateInferredEventCallback(this, __value => BoundIsShown = __value, BoundIsShown)))));
+        __builder.AddComponentParameter(1, "CloseOnClickOutside", CloseOnClickOutside);
+        __builder.AddComponentParameter(2, "Class", Class);
+        __builder.AddComponentParameter(3, "IsShown", this.BoundIsShown);
+        __builder.AddComponentParameter(4, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => BoundIsShown = __value));
         // One main-modal div holds the header, body and footer divs in that order, each with its
         // own configurable class.
         __builder.AddAttribute(5, "ChildContent", (RenderFragment)((__builder2) => {

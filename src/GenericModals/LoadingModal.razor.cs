@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 
 namespace com.evrivo.lib.modals.GenericModals;
@@ -32,9 +31,9 @@ public partial class LoadingModal : ComponentBase
         // CloseOnClickOutside is not passed, so LayoutModal's false applies. The loader cannot be
         // dismissed by a backdrop click and closes only when its IsShown turns false.
         __builder.OpenComponent<LayoutModal>(0);
-        __builder.AddComponentParameter(1, "Class", RuntimeHelpers.TypeCheck((Class)));
-        __builder.AddComponentParameter(2, "IsShown", RuntimeHelpers.TypeCheck((this.BoundIsShown)));
-        __builder.AddComponentParameter(3, "IsShownChanged", RuntimeHelpers.TypeCheck((EventCallback<bool>)(EventCallback.Factory.Create((object?)this, RuntimeHelpers.CreateInferredEventCallback(this, __value => BoundIsShown = __value, BoundIsShown)))));
+        __builder.AddComponentParameter(1, "Class", Class);
+        __builder.AddComponentParameter(2, "IsShown", this.BoundIsShown);
+        __builder.AddComponentParameter(3, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => BoundIsShown = __value));
         __builder.AddAttribute(4, "Header", (RenderFragment)((__builder2) => {
             __builder2.AddContent(5, Title);
         }));
