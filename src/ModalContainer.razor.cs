@@ -40,32 +40,32 @@ public partial class ModalContainer : ComponentBase, IModalContainer
     /// Filled by the reference captures in BuildRenderTree, so these stay null until the first
     /// render, and the public methods below need that render to have happened.
     /// </summary>
-    private InfoModal _tempInfoModal;
-    private LoadingModal _tempLoadingModal;
+    private InfoModal _infoModal;
+    private LoadingModal _loadingModal;
     private TaskModal _taskModal;
     private BooleanResultModal _booleanResultModal;
-    private ErrorModal _tempErrorModal;
-    private FullScreenLoadingModal _tempFullScreenLoadingModal;
+    private ErrorModal _errorModal;
+    private FullScreenLoadingModal _fullScreenLoadingModal;
     
     public async Task ShowError(Exception exception)
     {
-        await  _tempErrorModal.ShowException(exception);
+        await  _errorModal.ShowException(exception);
     }
     public async Task ShowInfo(string title, string message)
     {
         // These properties are not passed by this render tree, so values set directly on the
         // instance are not reset when the container re-renders.
-        _tempInfoModal.Title = title;
-        _tempInfoModal.Message = message;
+        _infoModal.Title = title;
+        _infoModal.Message = message;
         
-        await _tempInfoModal.AwaitResult();
+        await _infoModal.AwaitResult();
         await Task.Delay(50);
     }
 
     public async Task ShowLoading(string title = "Chargement", string detail = null)
     {
-        _tempLoadingModal.Title = title;
-        _tempLoadingModal.Detail = detail;
+        _loadingModal.Title = title;
+        _loadingModal.Detail = detail;
         // The flag reaches LoadingModal as its IsShown parameter on the re-render that Update
         // requests.
         _showLoading = true;
@@ -204,7 +204,7 @@ public partial class ModalContainer : ComponentBase, IModalContainer
         // the next render does not reopen it.
         __builder.AddComponentParameter(15, "IsShown", _showInfo);
         __builder.AddComponentParameter(16, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showInfo = __value));
-        __builder.AddComponentReferenceCapture(17, __value => _tempInfoModal = (InfoModal)__value);
+        __builder.AddComponentReferenceCapture(17, __value => _infoModal = (InfoModal)__value);
         __builder.CloseComponent();
         
         __builder.AddContent(18, @"
@@ -212,7 +212,7 @@ public partial class ModalContainer : ComponentBase, IModalContainer
         __builder.OpenComponent<LoadingModal>(19);
         __builder.AddComponentParameter(20, "IsShown", _showLoading);
         __builder.AddComponentParameter(21, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showLoading = __value));
-        __builder.AddComponentReferenceCapture(22, __value => _tempLoadingModal = (LoadingModal)__value);
+        __builder.AddComponentReferenceCapture(22, __value => _loadingModal = (LoadingModal)__value);
         __builder.CloseComponent();
         
         __builder.AddContent(23, @"
@@ -220,7 +220,7 @@ public partial class ModalContainer : ComponentBase, IModalContainer
         __builder.OpenComponent<ErrorModal>(24);
         __builder.AddComponentParameter(25, "IsShown", _showError);
         __builder.AddComponentParameter(26, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showError = __value));
-        __builder.AddComponentReferenceCapture(27, __value => _tempErrorModal = (ErrorModal)__value);
+        __builder.AddComponentReferenceCapture(27, __value => _errorModal = (ErrorModal)__value);
         __builder.CloseComponent();
         
         __builder.AddContent(28, @"
@@ -247,7 +247,7 @@ public partial class ModalContainer : ComponentBase, IModalContainer
         __builder.OpenComponent<FullScreenLoadingModal>(39);
         __builder.AddComponentParameter(40, "IsShown", _showFullScreenLoading);
         __builder.AddComponentParameter(41, "IsShownChanged", EventCallback.Factory.Create<bool>(this, __value => _showFullScreenLoading = __value));
-        __builder.AddComponentReferenceCapture(42, __value => _tempFullScreenLoadingModal = (FullScreenLoadingModal)__value);
+        __builder.AddComponentReferenceCapture(42, __value => _fullScreenLoadingModal = (FullScreenLoadingModal)__value);
         __builder.CloseComponent();
     }
 
